@@ -276,6 +276,29 @@ namespace CertForm
         }
 
         /// <summary>
+        /// Lists every available security provider in CSPList and keeps the index of the default
+        /// (Base) and of the SSL/TLS (RSA SChannel) provider. A provider that is not offered leaves
+        /// its index at -1.
+        /// </summary>
+        private void getAllProviders()
+        {
+            CCspInformations objCsps = new CCspInformations();
+            objCsps.AddAvailableCsps();
+            foreach (CCspInformation objCsp in objCsps)
+            {
+                int index = CSPList.Items.Add(objCsp.Name);
+                if (objCsp.Name == "Microsoft Base Cryptographic Provider v1.0")
+                {
+                    msDefaultIndex = index;
+                }
+                else if (objCsp.Name == "Microsoft RSA SChannel Cryptographic Provider")
+                {
+                    msRSAChannelIndex = index;
+                }
+            }
+        }
+
+        /// <summary>
         /// check if input string has no special characters(,+\;)                       
         /// </summary>
         /// <param name="sSource"></param>
