@@ -75,7 +75,7 @@ namespace CertForm
                     objCsp.InitializeFromName(certParas.CSPName);
                     objCsps.Add(objCsp);
 
-                    // KeySize is always 1024 here, because getAllParasFromUI sets it and the form
+                    // KeySize is always 2048 here, because getAllParasFromUI sets it and the form
                     // offers no choice.
                     objPrivateKey.Length = certParas.KeySize;
                     objPrivateKey.KeySpec = certParas.KeySpec;
@@ -178,13 +178,13 @@ namespace CertForm
         }
 
         /// <summary>
-        /// Reads every option from the form into one parameters object. KeySize is fixed at 1024.
+        /// Reads every option from the form into one parameters object. KeySize is fixed at 2048.
         /// CertType, CSPType, HashAlgorithm, UseExistingKeySet and KeyExportable are left unset.
         /// </summary>
         private CertEnrollParameters getAllParasFromUI()
         {
             CertEnrollParameters allParas = new CertEnrollParameters();
-            allParas.KeySize = 1024;
+            allParas.KeySize = 2048;
             allParas.CertFileName = fileNameText.Text;
 
             //Certificate Type

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Pkcs;
 using Xunit;
 
@@ -137,6 +138,7 @@ namespace CertForm.Tests
                 Pkcs10CertificationRequest request =
                     new Pkcs10CertificationRequest(Convert.FromBase64String(base64));
                 Assert.True(request.Verify());
+                Assert.Equal(2048, ((RsaKeyParameters)request.GetPublicKey()).Modulus.BitLength);
                 Assert.Equal(new[] { "12345" },
                     request.GetCertificationRequestInfo().Subject.GetValueList(X509Name.CN));
                 ExtendedKeyUsage usage = ExtendedKeyUsage.FromExtensions(request.GetRequestedExtensions());
