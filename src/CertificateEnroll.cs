@@ -10,7 +10,7 @@ namespace CertForm
     public partial class CertificateEnroll : Form
     {
         private Form parentForm;
-        private string certHeaderer = "-----BEGIN NEW CERTIFICATE REQUEST-----";
+        private string certHeader = "-----BEGIN NEW CERTIFICATE REQUEST-----";
         private string certTrailer = "-----END NEW CERTIFICATE REQUEST-----";
         private const int CC_DEFAULTCONFIG = 0;
         private const int CC_UIPICKCONFIG = 0x1;
@@ -121,7 +121,7 @@ namespace CertForm
                         EncodingType.XCN_CRYPT_STRING_BASE64);
                     // The base64 text from CreateRequest already ends in a line break, so the
                     // trailer is appended directly with no separator before it.
-                    requestText.Text = Environment.NewLine + certHeaderer +
+                    requestText.Text = Environment.NewLine + certHeader +
                         Environment.NewLine
                         + strRequest
                         + certTrailer + Environment.NewLine;
